@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour with no effect when attached.
+/// </summary>
+public class TestScript : MonoBehaviour
+{
+    //methods
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+
+    }
+}
