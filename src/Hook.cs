@@ -194,7 +194,6 @@ public class Hook : SubmarinePart
         int[] points = new int[3];
         foreach (Collectible c in collectiblesInClaw)
         {
-            Singleton<SessionInfo>.instance.AddPoints(c.GetAffiliation()[0], c.pointValue, transform.position);
             PlayerControl.Player affiliation = c.GetAffiliation()[0];
             if (affiliation == PlayerControl.Player.ONE)
             {
