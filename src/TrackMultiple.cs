@@ -29,14 +29,15 @@ public class TrackMultiple : MonoBehaviour
     {
         //find average position
         Vector2 pos = Vector2.zero;
+        int count = 0;
         foreach (Transform t in toTrack)
         {
             if (t == null) continue;
             pos += (Vector2)t.position;
+            count++;
         }
-        // Divides by the full count including null entries, so destroyed targets pull the average
-        // toward the origin; an empty list divides by zero.
-        pos /= (float)toTrack.Count;
+        // Destroyed (null) targets are left out of the average; an empty list divides by zero.
+        pos /= (float)count;
 
         transform.position = Vector3.Lerp(transform.position, new Vector3(pos.x, pos.y, transform.position.z), Time.smoothDeltaTime * moveSpeed);
 
@@ -59,7 +60,7 @@ public class TrackMultiple : MonoBehaviour
         }
 
         // Horizontal spread is converted to ortho-size units via aspect so both axes compare; the
-        // result never goes below the starting size. It is computed but not applied to the camera.
+        // result never goes below the starting size; the camera eases toward it.
         float ltarget = diffx / cam.aspect;
         if (ltarget < diffy)
         {
@@ -69,6 +70,7 @@ public class TrackMultiple : MonoBehaviour
         {
             ltarget = original_OrthoSize;
         }
+        cam.orthographicSize = Mathf.Lerp(cam.orthographicSize, ltarget, Time.smoothDeltaTime * zoomSpeed);
 
         cam.transform.position = new Vector3(transform.position.x, Mathf.Clamp(transform.position.y, mininumY, maximumY), transform.position.z);
     }
