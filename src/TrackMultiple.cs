@@ -36,8 +36,8 @@ public class TrackMultiple : MonoBehaviour
             pos += (Vector2)t.position;
             count++;
         }
-        // Destroyed (null) targets are left out of the average; an empty list divides by zero.
-        pos /= (float)count;
+        // Destroyed (null) targets are left out of the average; with none left the camera holds.
+        pos = count > 0 ? pos / (float)count : (Vector2)transform.position;
 
         transform.position = Vector3.Lerp(transform.position, new Vector3(pos.x, pos.y, transform.position.z), Time.smoothDeltaTime * moveSpeed);
 

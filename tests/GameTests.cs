@@ -149,6 +149,11 @@ public class GameTests
         Object.Destroy(other);
         Program.Play("300");
         Assert.Equal(4, camera.transform.position.x, 3);
+
+        // With nothing left to track the camera holds where it is.
+        track.toTrack.Clear();
+        Program.Play("1");
+        Assert.Equal(4, camera.transform.position.x, 3);
     }
 
     [Fact]
