@@ -37,7 +37,7 @@ public class TrackMultiple : MonoBehaviour
             count++;
         }
         // Destroyed (null) targets are left out of the average; with none left the camera holds.
-        pos = count > 0 ? pos / (float)count : (Vector2)transform.position;
+        pos = count > 0 ? pos / count : (Vector2)transform.position;
 
         transform.position = Vector3.Lerp(transform.position, new Vector3(pos.x, pos.y, transform.position.z), Time.smoothDeltaTime * moveSpeed);
 

@@ -77,9 +77,9 @@ public class WorldSpawner : MonoBehaviour
                     GameObject bg2 = Instantiate(background, sectorParent.transform.position, background.transform.rotation, sectorParent.transform);
                     // Two backgrounds per sector, offset a quarter width either side, each scaled
                     // to a full sector, at z 10 behind play.
-                    bg1.transform.position = new Vector3(((float)n - 0.25f) * sectorDimensions.x, 0, 10);
+                    bg1.transform.position = new Vector3((n - 0.25f) * sectorDimensions.x, 0, 10);
                     bg1.transform.localScale = new Vector3(sectorDimensions.x, sectorDimensions.y, 1);
-                    bg2.transform.position = new Vector3(((float)n + 0.25f) * sectorDimensions.x, 0, 10);
+                    bg2.transform.position = new Vector3((n + 0.25f) * sectorDimensions.x, 0, 10);
                     bg2.transform.localScale = new Vector3(sectorDimensions.x, sectorDimensions.y, 1);
                 }
 
